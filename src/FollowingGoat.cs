@@ -81,6 +81,7 @@ public class FollowingGoat : CoinsDistributor, IPoolable
 		
 
         this.upd = this.updateJump;
+        this.pup.SetUpdate(delegate { this.upd(); }, "follow", 0, true);
 		
 		this.coef = 5f;
 		

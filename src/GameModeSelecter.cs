@@ -29,7 +29,7 @@ public class GameModeSelecter : MonoBehaviour
         this.vsBlock    = GameObject.Find("vsBlock").GetComponent<tk2dClippedSprite>();
     }
 
-    private void OnEnabled()
+    private void OnEnable()
     {
         inst = this;
     }

@@ -2,9 +2,6 @@ using System.Linq;
 using UnityEngine;
 using Holoville.HOTween.Core;
 using Holoville.HOTween;
-using Rotorz.ReorderableList;
-using SonyNP;
-using AI;
 
 public class Powerup : FollowingGoat , IPoolable
 {

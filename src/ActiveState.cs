@@ -1,0 +1,6 @@
+public enum ActiveState
+{
+    Generic,
+    Interface,
+    Play
+}

@@ -1,0 +1,5 @@
+public interface IPoolable
+{
+    void init();
+    void similiInit();
+}

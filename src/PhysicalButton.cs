@@ -1,0 +1,4 @@
+public static class PhysicalButton
+{
+    public static bool feedback;
+}

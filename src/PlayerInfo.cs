@@ -1,0 +1,5 @@
+public class PlayerInfo
+{
+    public bool isGhost;
+    public string color;
+}
