@@ -165,7 +165,7 @@ namespace UnityEngine
             copy.transform.localPosition = original.transform.localPosition;
             copy.transform.localRotation = original.transform.localRotation;
             copy.transform.localScale = original.transform.localScale;
-            if (parent != null)
+            if (!(parent is null))
             {
                 copy.transform.attach(parent);
             }

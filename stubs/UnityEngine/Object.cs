@@ -91,7 +91,7 @@ namespace UnityEngine
             get
             {
                 Transform parent = transform.parent;
-                return activeSelf && (parent == null ? !asset : parent.gameObject.activeInHierarchy);
+                return activeSelf && (parent is null ? !asset : parent.gameObject.activeInHierarchy);
             }
         }
 

@@ -23,13 +23,13 @@ namespace UnityEngine
 
         internal void attach(Transform newParent)
         {
-            if (parentField != null)
+            if (!(parentField is null))
             {
                 parentField.children.Remove(this);
             }
             Engine.roots.Remove(gameObject);
             parentField = newParent;
-            if (newParent != null)
+            if (!(newParent is null))
             {
                 newParent.children.Add(this);
             }
@@ -47,14 +47,14 @@ namespace UnityEngine
 
         internal Vector3 worldScale
         {
-            get { return parentField == null ? localScale : Vector3.scale(parentField.worldScale, localScale); }
+            get { return parentField is null ? localScale : Vector3.scale(parentField.worldScale, localScale); }
         }
 
         public Vector3 position
         {
             get
             {
-                if (parentField == null)
+                if (parentField is null)
                 {
                     return localPosition;
                 }
@@ -62,7 +62,7 @@ namespace UnityEngine
             }
             set
             {
-                if (parentField == null)
+                if (parentField is null)
                 {
                     localPosition = value;
                     return;
@@ -75,8 +75,8 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return parentField == null ? localRotation : parentField.rotation * localRotation; }
-            set { localRotation = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
+            get { return parentField is null ? localRotation : parentField.rotation * localRotation; }
+            set { localRotation = parentField is null ? value : Quaternion.Inverse(parentField.rotation) * value; }
         }
 
         public Transform FindChild(string name)
