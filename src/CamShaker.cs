@@ -11,7 +11,7 @@ public class CamShaker : MonoBehaviour
         GameMaster.camShaker = this;
     }
 
-    public void shock(int frames, float x, float y, int count, float force, int mode)
+    public void shock(int frames, float x, float y, int option1, float option2, int option3)
     {
         if (remaining <= 0)
         {

@@ -54,11 +54,11 @@ public class MainChar : MonoBehaviour
         all.Remove(this);
     }
 
-    public static void rumbleAll(int strength, int length, int pause)
+    public static void rumbleAll(int first, int second, int third)
     {
         foreach (MainChar character in all)
         {
-            character.rumble = new int[] { strength, length, pause };
+            character.rumble = new int[] { first, second, third };
         }
     }
 

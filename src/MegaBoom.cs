@@ -8,7 +8,7 @@ public class MegaBoom : MonoBehaviour
     public void init2(MainChar owner, float range)
     {
         transform.localScale = new Vector3(range, range, 1);
-        foreach (MainChar character in MainChar.all.ToArray())
+        foreach (MainChar character in MainChar.all)
         {
             if (character != owner && ((Vector2)(character.transform.position - owner.transform.position)).magnitude <= radius * range)
             {

@@ -97,14 +97,14 @@ namespace Holoville.HOTween
                 from = new object[parms.props.Count];
                 for (int i = 0; i < from.Length; i++)
                 {
-                    from[i] = access(parms.props[i].Key, null);
+                    from[i] = get(parms.props[i].Key);
                 }
             }
             float t = duration > 0 ? Math.Min((elapsed - parms.delay) / duration, 1) : 1;
             float eased = ease(t);
             for (int i = 0; i < from.Length; i++)
             {
-                access(parms.props[i].Key, lerp(from[i], parms.props[i].Value, eased));
+                set(parms.props[i].Key, lerp(from[i], parms.props[i].Value, eased));
             }
             if (parms.onUpdate != null)
             {
@@ -125,23 +125,23 @@ namespace Holoville.HOTween
             return false;
         }
 
-        object access(string name, object value)
+        object get(string name)
         {
             PropertyInfo property = target.GetType().GetProperty(name);
-            FieldInfo field = target.GetType().GetField(name);
-            if (value == null)
-            {
-                return property != null ? property.GetValue(target) : field.GetValue(target);
-            }
+            return property != null ? property.GetValue(target) : target.GetType().GetField(name).GetValue(target);
+        }
+
+        void set(string name, object value)
+        {
+            PropertyInfo property = target.GetType().GetProperty(name);
             if (property != null)
             {
                 property.SetValue(target, value);
             }
             else
             {
-                field.SetValue(target, value);
+                target.GetType().GetField(name).SetValue(target, value);
             }
-            return value;
         }
 
         float ease(float t)

@@ -19,11 +19,6 @@ namespace UnityEngine
         {
         }
 
-        public static Vector3 zero
-        {
-            get { return new Vector3(); }
-        }
-
         public static Vector3 one
         {
             get { return new Vector3(1, 1, 1); }
@@ -37,7 +32,7 @@ namespace UnityEngine
         public void Normalize()
         {
             float length = magnitude;
-            this = length > 1e-5f ? this / length : zero;
+            this = length > 1e-5f ? this / length : new Vector3();
         }
 
         internal static Vector3 scale(Vector3 a, Vector3 b)
@@ -104,7 +99,7 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public static Quaternion identity
+        internal static Quaternion identity
         {
             get { return new Quaternion(0, 0, 0, 1); }
         }
