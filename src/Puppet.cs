@@ -22,7 +22,7 @@ public class Puppet : MonoBehaviour
     {
         if (action == null)
         {
-            updates.Remove(name);
+            CancelUpdate(name);
         }
         else
         {

@@ -75,7 +75,7 @@ namespace UnityEngine
     {
         public float x, y;
 
-        public Vector2(float x, float y)
+        internal Vector2(float x, float y)
         {
             this.x = x;
             this.y = y;
