@@ -1,3 +1,4 @@
+using System;
 using Holoville.HOTween;
 using UnityEngine;
 
@@ -12,19 +13,28 @@ public class CoinsDistributor : MonoBehaviour
 
     public void distributeOverTime(int points, int delay, int frames, MainChar to)
     {
-        int coins = points / 100;
-        for (int i = 0; i < coins; i++)
+        overTime(points, delay, frames, delegate
         {
-            pup.WaitToDo(delegate
-            {
-                shootCoin(to);
-            }, delay + frames * i / coins);
-        }
+            shootCoin(to);
+        });
     }
 
     public void ShootOverTime(int points, int delay, int frames, MainChar to)
     {
         distributeOverTime(points, delay, frames, to);
+        overTime(points, delay, frames, delegate
+        {
+            SendMessage("shootCoin", SendMessageOptions.DontRequireReceiver);
+        });
+    }
+
+    void overTime(int points, int delay, int frames, Action shoot)
+    {
+        int coins = points / 100;
+        for (int i = 0; i < coins; i++)
+        {
+            pup.WaitToDo(shoot, delay + frames * i / coins);
+        }
     }
 
     void shootCoin(MainChar to)

@@ -15,4 +15,10 @@ public class Page : MonoBehaviour
         gameObject.SetActive(true);
         caller.Call("show");
     }
+
+    public void hide()
+    {
+        caller.Call("hide");
+        gameObject.SetActive(false);
+    }
 }

@@ -98,7 +98,10 @@ public class GoatTests : Scene
         FollowingGoat team = FollowingGoatTeam.getGoat();
         Assert.Same(team, FollowingGoatTeam.getGoat());
         FPI.sessionStats.currentMode = "Explosive Goat";
-        team.setSpriteTeamOf(goat);
+        FollowingGoat.instance = goat;
+        team.team = true;
+        follow(team.gameObject);
+        Engine.frame(5);
         Assert.Equal("goatBombTeam", sprite(team));
         FPI.sessionStats.currentMode = "Team Goat";
         team.setSpriteTeamOf(goat);
@@ -106,7 +109,6 @@ public class GoatTests : Scene
         FPI.currentCameo.carried = "Egg";
         team.setSpriteTeamOf(goat);
         Assert.Equal("eggs4", sprite(team));
-        team.myMaster = chr;
         FollowingGoatTeam.switchGoat();
         Assert.False(chr.hasGoat);
         chr.hasGoat = true;

@@ -130,7 +130,7 @@ public class ParticlesTests : Scene
         page.show(false, false);
         Engine.frame(15);
         Assert.InRange(t.localScale.x, 1.3f, 1.7f);
-        page.caller.Call("hide");
+        page.hide();
         float x = t.localScale.x;
         Engine.frame(10);
         Assert.Equal(x, t.localScale.x);

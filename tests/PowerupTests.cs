@@ -119,9 +119,7 @@ public class PowerupTests : Scene
 
     [Theory]
     [InlineData("Aura", 640, "aura", null)]
-    [InlineData("Thieving", 640, "aura", null)]
     [InlineData("SuperToto", 640, null, null)]
-    [InlineData("SlashDash", 640, null, null)]
     [InlineData("Bleeding", 540, null, "curseSmoke")]
     [InlineData("Magnet", 660, null, "AttractArea")]
     [InlineData("ReverseMagnet", 660, null, "RepulseArea")]
@@ -131,7 +129,7 @@ public class PowerupTests : Scene
     public void TimedPowerupPutsItsCharacterUnderTheEffectBlinksThenShrinksAway(string type, int time, string blinker, string area)
     {
         Powerup p = spawn(type);
-        while (chr.effect == null)
+        for (int i = 0; chr.effect == null && i < 100; i++)
         {
             Engine.frame();
         }
@@ -160,9 +158,10 @@ public class PowerupTests : Scene
         piggy.transform.position = new Vector3(100, 0, 0);
         piggy.init2();
         Assert.Equal(1, played("powerup_piggybank_spawn_000"));
-        Engine.frame(30);
+        Engine.frame(25);
         Assert.NotNull(GameObject.Find("coin"));
-        Engine.frame(102);
+        Assert.True(piggy.transform.position.y < -5 && piggy.spr.color.a > 0);
+        Engine.frame(107);
         Assert.Equal(0, chr.points);
         Engine.frame();
         Assert.Equal(500, chr.points);

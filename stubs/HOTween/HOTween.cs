@@ -265,7 +265,7 @@ namespace Holoville.HOTween
     public class TweenParms : TweenParmsBase
     {
         internal readonly List<KeyValuePair<string, object>> props = new List<KeyValuePair<string, object>>();
-        internal EaseType easeType;
+        internal EaseType easeType = EaseType.EaseOutQuad;
         internal float overshoot = 1.70158f;
         internal float delay;
         internal Action onUpdate, onComplete;

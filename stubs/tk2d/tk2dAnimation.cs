@@ -1,5 +1,5 @@
 // Stand-in for 2D Toolkit's sprite animation: clips are lists of sprite names played at their fps,
-// once or looping, on the sprite of the same object.
+// once or looping, on the sprite of the same object, which is set at Play and when the frame changes.
 using System;
 using UnityEngine;
 
@@ -20,14 +20,17 @@ public class tk2dSpriteAnimationClip
     public float fps = 30;
     public bool once;
 
-    internal bool show(tk2dBaseSprite sprite, float time)
+    internal bool show(tk2dBaseSprite sprite, float before, float time)
     {
         int frame = (int)(time * fps);
         if (once && frame >= frames.Length)
         {
             return true;
         }
-        sprite.SetSprite(frames[frame % frames.Length]);
+        if (before < 0 || frame % frames.Length != (int)(before * fps) % frames.Length)
+        {
+            sprite.SetSprite(frames[frame % frames.Length]);
+        }
         return false;
     }
 }
@@ -43,12 +46,12 @@ public class tk2dSpriteAnimator : MonoBehaviour
     {
         playing = Library.GetClipByName(name);
         time = 0;
-        playing.show(GetComponent<tk2dBaseSprite>(), time);
+        playing.show(GetComponent<tk2dBaseSprite>(), -1, time);
     }
 
     void Update()
     {
-        if (playing != null && playing.show(GetComponent<tk2dBaseSprite>(), time += Time.deltaTime))
+        if (playing != null && playing.show(GetComponent<tk2dBaseSprite>(), time, time += Time.deltaTime))
         {
             tk2dSpriteAnimationClip ended = playing;
             playing = null;
@@ -74,6 +77,7 @@ public class tk2dAnimatedSprite : tk2dSprite
     {
         playing = true;
         time = 0;
+        anim.clips[clipId].show(this, -1, time);
     }
 
     public void Stop()
@@ -83,7 +87,7 @@ public class tk2dAnimatedSprite : tk2dSprite
 
     void Update()
     {
-        if (playing && anim.clips[clipId].show(this, time += Time.deltaTime))
+        if (playing && anim.clips[clipId].show(this, time, time += Time.deltaTime))
         {
             playing = false;
             if (animationCompleteDelegate != null)
