@@ -15,7 +15,7 @@ public class CoinsDistributor : MonoBehaviour
     {
         overTime(points, delay, frames, delegate
         {
-            shootCoin(to);
+            shootCoinTo(to);
         });
     }
 
@@ -37,7 +37,7 @@ public class CoinsDistributor : MonoBehaviour
         }
     }
 
-    void shootCoin(MainChar to)
+    void shootCoinTo(MainChar to)
     {
         GameObject coin = Pooled.instantiate("coin");
         coin.transform.position = transform.position;

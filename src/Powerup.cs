@@ -526,7 +526,7 @@ public class Powerup : FollowingGoat , IPoolable
 
     private void tickBomb3(TweenEvent p_callbackData)
     {
-        pup.Tween(transform, 0.066f, new TweenParms().Prop("localScale", new Vector3(1f, 1f, 1f)).Ease(EaseType.EaseOutQuad).OnComplete(tickBomb3), "tick");
+        pup.Tween(transform, 0.066f, new TweenParms().Prop("localScale", new Vector3(1f, 1f, 1f)).Ease(EaseType.EaseOutQuad), "tick");
         pup.Tween(spr, 0.066f, new TweenParms().Prop("color", new Color(0f, 0f, 0f, 1f)).Ease(EaseType.EaseOutQuad), "tick2");
     }
 
@@ -640,6 +640,7 @@ public class Powerup : FollowingGoat , IPoolable
                 return;
             case "StealingCross":
                 time = 100;
+                GameMaster.caller.CancelListen("explose", explodeCross);
                 break;
             case "Energy":
                 break;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Holoville.HOTween;
 using UnityEngine;
 using Xunit;
 
@@ -76,8 +77,12 @@ public class PowerupTests : Scene
         GameMaster.caller.Listen("BigCamShake", delegate { shakes++; });
         Powerup bomb = spawn("Bomb");
         Transform cam = GameMaster.camShaker.transform;
+        Engine.frame(100);
+        Tweener tick = bomb.GetComponent<Puppet>().GetTween("tick");
+        Engine.frame(20);
+        Assert.Same(tick, bomb.GetComponent<Puppet>().GetTween("tick"));
         bool shook = false;
-        for (int i = 0; i < 500; i++)
+        for (int i = 0; i < 380; i++)
         {
             Engine.frame();
             shook |= cam.position.magnitude > 0;
@@ -115,6 +120,10 @@ public class PowerupTests : Scene
         Assert.Equal(1, chr.myTeam.playerStats.crosses);
         Assert.Equal(1, chr.myTeam.playerStats.caughtWithCrossThisExpl);
         Assert.True(pooled(cross));
+        spawn("StealingCross");
+        Engine.frame(800);
+        GameMaster.caller.Call("explose");
+        Assert.Equal(1, chr.myTeam.playerStats.crosses);
     }
 
     [Theory]
