@@ -34,7 +34,7 @@ public class FireworkParticleParticle : MonoBehaviour, IPoolable
         vX += UnityEngine.Random.Range(-0.1f, 0.1f);
         vY += UnityEngine.Random.Range(-0.1f, 0.1f);
 
-        PuppetMaster.SetUpdate(new Action(this.update), "updateMe" + this.myId, ActiveState.Generic, 0, true);
+        PuppetMaster.SetUpdate(this.update, "updateMe" + this.myId, ActiveState.Generic, 0, true);
 
         this.alpha = UnityEngine.Random.Range(0.8f, 1f);
 		
@@ -132,8 +132,8 @@ public class FireworkParticleParticle : MonoBehaviour, IPoolable
     public void init()
     {
         this.myId = IDs++;
-        this.spr = (tk2dSprite)this.GetComponent(typeof(tk2dSprite));
-        this.pool = (Pooled)this.GetComponent(typeof(Pooled));
+        this.spr = this.GetComponent<tk2dSprite>();
+        this.pool = this.GetComponent<Pooled>();
 
         Master.caller.Listen("endGameplay", this.reset);
     }

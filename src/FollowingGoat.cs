@@ -47,8 +47,8 @@ public class FollowingGoat : CoinsDistributor, IPoolable
 		
 		this.pool = this.GetComponent<Pooled>();
 		
-		this.spr = (tk2dSprite)this.GetComponent(typeof(tk2dSprite));
-        this.anim = (tk2dSpriteAnimator)this.GetComponent(typeof(tk2dSpriteAnimator));
+		this.spr = this.GetComponent<tk2dSprite>();
+        this.anim = this.GetComponent<tk2dSpriteAnimator>();
 		
         instanceID = this.gameObject.GetInstanceID();
 		

@@ -24,7 +24,7 @@ public class GameModeSelecter : MonoBehaviour
         this.origPos    = base.transform.localPosition;
         this.pup        = base.GetComponent<Puppet>();
         this.allModes   = base.GetComponentsInChildren<GameMode>();
-        Array.Sort<GameMode>(this.allModes, new Comparison<GameMode>(this.comparer));
+        Array.Sort(this.allModes, this.comparer);
         this.bgTeam     = GameObject.Find("backgroundMulti").GetComponent<tk2dClippedSprite>();
         this.vsBlock    = GameObject.Find("vsBlock").GetComponent<tk2dClippedSprite>();
     }
@@ -63,7 +63,7 @@ public class GameModeSelecter : MonoBehaviour
     {
         FPI.sessionStats.newSession(false);
 
-        Transform transform = base.transform.FindChild(this.availableModes[mode]).transform;
+        Transform transform = base.transform.FindChild(this.availableModes[mode]);
         if (instant)
         {
             foreach(GameMode theMode in this.allModes)

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's Component, Behaviour, MonoBehaviour, Renderer and AudioSource.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -31,11 +29,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return gameObject.GetComponent(type);
         }
 
         public T[] GetComponentsInChildren<T>()
