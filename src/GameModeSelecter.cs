@@ -115,7 +115,7 @@ public class GameModeSelecter : MonoBehaviour
             	this.inTeamMode = true;
 			}
         }
-        else if ((this.inTeamMode && this.inTeamMode) || instant)
+        else if (this.inTeamMode || instant)
         {
 			this.inTeamMode = false;
 
