@@ -206,7 +206,7 @@ public class FollowingGoat : CoinsDistributor, IPoolable
     {
 		Vector3 toFPos = this.toFollow.position;
 		
-		float diffee = toFPos.y + this.diff + this.diff2;
+		float highestPossibleY = toFPos.y + this.diff + this.diff2;
 		
         toFPos.y = this.transform.position.y;
         toFPos.y += this.vY;
@@ -224,10 +224,10 @@ public class FollowingGoat : CoinsDistributor, IPoolable
         
         toFPos.z = 120;
 
-        if (toFPos.y < diffee)
+        if (toFPos.y < highestPossibleY)
         {
             this.vY = 0;
-            toFPos.y = diffee;
+            toFPos.y = highestPossibleY;
 			
 			if (this.onLand != null)
 			{

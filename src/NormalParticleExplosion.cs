@@ -113,14 +113,14 @@ public class NormalParticleExplosion : MonoBehaviour
         }
         else
         {
-            Transform[] ttt = GetComponentsInChildren<Transform>();
-            int n = ttt.Length;
+            Transform[] transforms = GetComponentsInChildren<Transform>();
+            int n = transforms.Length;
             int d = 0;
             items = new ParticlesListItem[n - 1];
             parts = new BaseParticle[n - 1];
             while (n-- > 0)
             {
-                Transform ttransform = ttt[n];
+                Transform ttransform = transforms[n];
                 if (ttransform != transform)
                 {
                     GameObject go = ttransform.gameObject;
